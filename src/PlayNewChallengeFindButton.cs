@@ -1,0 +1,39 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class PlayNewChallengeFindButton : MonoBehaviour
+{//attiva il cerca avversario facendo andare a game il box che sta nel pannello di destra
+
+	public GUIStyle style;
+	public Rect position;
+	public bool toggle;
+	public GameObject box;
+
+	//i pulsanti che attivano i vari tipi di ricerca, in questo caso non ci sono
+	public PlayNewChallengeChooserButton[] buttons;
+	public PlayNewChallengeRandomButton randomButton;
+	
+	public bool StatusBarShift;
+	public bool ShiftToTop;
+	
+	void OnGUI()
+	{
+		GUI.BeginGroup(Screen.width == 1280 && Screen.height == 800 && StatusBarShift ? new Rect(0,(ShiftToTop ? 12 : 24), Screen.width, Screen.height ) : new Rect(0,0,Screen.width, Screen.height));
+		if ( toggle = GUI.Toggle(position, toggle, string.Empty, style))
+		{
+			if (audio)
+				audio.Play();
+			
+			foreach (PlayNewChallengeChooserButton button in buttons)
+			{
+				button.toggle = false;
+			}
+			
+			randomButton.toggle = false;
+
+			if (box != null)
+				box.SetActive(true);
+		}		
+		GUI.EndGroup();
+	}
+}
