@@ -786,6 +786,7 @@ public class FinePartita : MonoBehaviour {
 					PlayerPrefs.SetString("session",newDictionary[ElencoSfide.FIELD_SESSION]);
 					PlayerPrefs.Save();
 					dictionary=newDictionary;
+					matchSession=newDictionary[ElencoSfide.FIELD_SESSION];
 					Debug.Log("Challenge analyzing: "+challenge);
 					break;
 				}

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using com.zalronor.player.data;
-using Zulu;
 
 [ExecuteInEditMode]
 public class PlayNumeroInviti : MonoBehaviour
