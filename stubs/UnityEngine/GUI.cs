@@ -83,12 +83,16 @@ namespace UnityEngine {
 		}
 
 		public static bool Button(Rect position, string text, GUIStyle style) {
-			return Tapped(Draw("Button", position, text, style));
+			Rect screen = OnScreen(position);
+			Record("Button", screen, text, style);
+			return Tapped(screen);
 		}
 
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) {
-			Rect screen = Draw("Toggle", position, value + " " + text, style);
-			return Tapped(screen) ? !value : value;
+			Rect screen = OnScreen(position);
+			bool result = Tapped(screen) ? !value : value;
+			Record("Toggle", screen, result + text, style);
+			return result;
 		}
 
 		public static string TextField(Rect position, string text) {
@@ -96,7 +100,7 @@ namespace UnityEngine {
 		}
 
 		public static string TextField(Rect position, string text, GUIStyle style) {
-			Rect screen = Draw("TextField", position, text, style);
+			Rect screen = OnScreen(position);
 			if (Tapped(screen)) {
 				focusOwner = EngineHost.drawing;
 				focusRect = screen;
@@ -105,11 +109,12 @@ namespace UnityEngine {
 				text += EngineHost.typed;
 				EngineHost.typed = null;
 			}
+			Record("TextField", screen, text, style);
 			return text;
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style) {
-			Draw("Label", position, text, style);
+			Record("Label", OnScreen(position), text, style);
 		}
 
 		public static void DrawTexture(Rect position, Texture image) {
@@ -117,15 +122,16 @@ namespace UnityEngine {
 		}
 
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) {
-			Draw("Texture", position, image != null ? image.name : null, null);
+			Record("Texture", OnScreen(position), image != null ? image.name : null, null);
 		}
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) {
-			Rect screen = Draw("Slider", position, value.ToString(CultureInfo.InvariantCulture), null);
+			Rect screen = OnScreen(position);
 			Vector2? tap = EngineHost.click;
 			if (Tapped(screen)) {
-				return leftValue + (tap.Value.x - screen.x) / screen.width * (rightValue - leftValue);
+				value = leftValue + (tap.Value.x - screen.x) / screen.width * (rightValue - leftValue);
 			}
+			Record("Slider", screen, value.ToString(CultureInfo.InvariantCulture), null);
 			return value;
 		}
 
@@ -133,11 +139,13 @@ namespace UnityEngine {
 			return groups.Count > 0 ? groups.Peek() : new Vector2(0, 0);
 		}
 
-		static Rect Draw(string kind, Rect position, string text, GUIStyle style) {
-			Rect screen = new Rect(position.x + Offset().x, position.y + Offset().y, position.width, position.height);
+		static Rect OnScreen(Rect position) {
+			return new Rect(position.x + Offset().x, position.y + Offset().y, position.width, position.height);
+		}
+
+		static void Record(string kind, Rect screen, string text, GUIStyle style) {
 			string background = style != null && style.normal.background != null ? " " + style.normal.background.name : string.Empty;
 			EngineHost.Drawn.Add(EngineHost.drawing.gameObject.name + " " + kind + " " + screen + " \"" + text + "\"" + background);
-			return screen;
 		}
 
 		static bool Tapped(Rect screen) {
