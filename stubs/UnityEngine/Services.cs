@@ -68,7 +68,7 @@ namespace UnityEngine {
 
 	public static class Application {
 		public static string loadedLevelName = string.Empty;
-		public static bool isEditor = false;
+		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static ThreadPriority backgroundLoadingPriority;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "menus-player");
