@@ -138,8 +138,9 @@ namespace UnityEngine {
 		internal bool awoken;
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
-			EngineHost.Resume(new Coroutine { owner = this, routine = routine });
-			return new Coroutine();
+			Coroutine coroutine = new Coroutine { owner = this, routine = routine };
+			EngineHost.Resume(coroutine);
+			return coroutine;
 		}
 	}
 
