@@ -24,7 +24,7 @@ namespace UnityEngine {
 					if (File.Exists(file)) {
 						foreach (string line in File.ReadAllLines(file)) {
 							string[] parts = line.Split('\t', 3);
-							values[parts[1]] = parts[0] == "s" ? parts[2] : parts[0] == "i" ? int.Parse(parts[2]) : float.Parse(parts[2], CultureInfo.InvariantCulture);
+							values[parts[1]] = parts[0] == "s" ? parts[2] : parts[0] == "i" ? (object)int.Parse(parts[2]) : float.Parse(parts[2], CultureInfo.InvariantCulture);
 						}
 					}
 				}
