@@ -30,8 +30,8 @@ public class AbbandonaButton : MonoBehaviour {
 	}
 
 	IEnumerator Abandon() {
-		url = (debug ? debugserver : server)+path+method+PlayerPrefs.GetString("username", "1");
-		url += "&p="+PlayerPrefs.GetString("password", "nopass");
+		url = (debug ? debugserver : server)+path+method+WWW.EscapeURL(PlayerPrefs.GetString("username", "1"));
+		url += "&p="+WWW.EscapeURL(PlayerPrefs.GetString("password", "nopass"));
 		url += "&mid="+matchSession;
 
 		Debug.Log("Abandoning match "+matchSession+" on "+(debug ? debugserver : server)+path+method);

@@ -90,7 +90,7 @@ public class AccediButton : MonoBehaviour {
 					}
 				}
 				else {
-					if(GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>()!=null) {
+					if(GameObject.Find("MESSAGE_MANAGER")!=null && GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>()!=null) {
 						GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>().ShowMessage("Login in corso...");	
 					}
 					StartCoroutine(Login(username, password));
@@ -126,7 +126,7 @@ public class AccediButton : MonoBehaviour {
 		
 		string device = (Application.isEditor) ? "1" : (Application.platform == RuntimePlatform.Android) ? "1" : "0";
 		
-		url = ((debug) ? debugserver : server)+path+methodUDID+username+"&p="+password+"&udid="+udid+"&dev="+device;
+		url = ((debug) ? debugserver : server)+path+methodUDID+WWW.EscapeURL(username)+"&p="+WWW.EscapeURL(password)+"&udid="+udid+"&dev="+device;
 		
 		if(string.IsNullOrEmpty(url)) { yield break; }
 	
@@ -156,7 +156,7 @@ public class AccediButton : MonoBehaviour {
 			server = PlayerPrefs.GetString("server", debugserver);
 		}
 		
-		url = ((debug) ? debugserver : server)+path+method+username+"&p="+password;
+		url = ((debug) ? debugserver : server)+path+method+WWW.EscapeURL(username)+"&p="+WWW.EscapeURL(password);
 		
 		if(string.IsNullOrEmpty(url)) { yield break; }
 	
@@ -185,7 +185,7 @@ public class AccediButton : MonoBehaviour {
 		
 			Debug.Log("RESULT:"+www.text);
 			
-			if(www.text.Contains("-")) {
+			if(www.text.Trim().StartsWith("-")) {
 				if(GameObject.Find("MESSAGE_MANAGER")!=null) {
 					string serverError = www.text.Contains("-2") ? "Username e/o password non validi" : "Username e/o password mancanti.";
 					if(GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>()!=null) {
@@ -218,7 +218,7 @@ public class AccediButton : MonoBehaviour {
 					StartCoroutine(UpdateUDID(username, password, udid));
 				}
 				
-				if(GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>()!=null) {
+				if(GameObject.Find("MESSAGE_MANAGER")!=null && GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>()!=null) {
 					GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>().Hide();
 				}
 				

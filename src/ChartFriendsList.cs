@@ -23,8 +23,8 @@ public class ChartFriendsList : MonoBehaviour {
 	}
 
 	IEnumerator GetChart() {
-		url = (debug ? debugserver : server)+path+method+PlayerPrefs.GetString("username", "1");
-		url += "&p="+PlayerPrefs.GetString("password", "nopass");
+		url = (debug ? debugserver : server)+path+method+WWW.EscapeURL(PlayerPrefs.GetString("username", "1"));
+		url += "&p="+WWW.EscapeURL(PlayerPrefs.GetString("password", "nopass"));
 
 		Debug.Log("Getting chart from "+(debug ? debugserver : server)+path+method);
 		WWW www = new WWW(url);

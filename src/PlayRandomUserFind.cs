@@ -22,8 +22,8 @@ public class PlayRandomUserFind : MonoBehaviour {
 	}
 
 	IEnumerator FindRandomUser() {
-		url = (debug ? debugserver : server)+path+method+PlayerPrefs.GetString("username", "1");
-		url += "&p="+PlayerPrefs.GetString("password", "nopass");
+		url = (debug ? debugserver : server)+path+method+WWW.EscapeURL(PlayerPrefs.GetString("username", "1"));
+		url += "&p="+WWW.EscapeURL(PlayerPrefs.GetString("password", "nopass"));
 
 		Debug.Log("Getting random user from "+(debug ? debugserver : server)+path+method);
 		WWW www = new WWW(url);

@@ -88,8 +88,9 @@ public class RegistratiButton : MonoBehaviour {
                     } else {
                         Debug.LogWarning("Messagen manager NOT FOUND");
                     }
+                } else {
+                    StartCoroutine(Register());
                 }
-                StartCoroutine(Register());
             }
         }
 

@@ -9,6 +9,11 @@ public class RegistrationForm : MonoBehaviour
 	public Rect rectEmail;
 	public Rect rectPassword;
 	public Rect rectShowPassword;
+	private string nome = "nome";
+	private string cognome = "rectCognome";
+	private string username = "rectUsername";
+	private string email = "rectEmail";
+	private string password = "rectPassword";
 	
 	void Awake()
 	{
@@ -18,11 +23,11 @@ public class RegistrationForm : MonoBehaviour
 	void OnGUI()
 
 	{
-		GUI.TextField(rectNome, "nome");
-		GUI.TextField(rectCognome, "rectCognome");
-		GUI.TextField(rectUsername, "rectUsername");
-		GUI.TextField(rectEmail, "rectEmail");
-		GUI.TextField(rectPassword, "rectPassword");
+		nome = GUI.TextField(rectNome, nome);
+		cognome = GUI.TextField(rectCognome, cognome);
+		username = GUI.TextField(rectUsername, username);
+		email = GUI.TextField(rectEmail, email);
+		password = GUI.TextField(rectPassword, password);
 		
 		if (GUI.Button(rectShowPassword, "mostrapassword"))
 		{

@@ -21,6 +21,7 @@ public class ServerInitializations : MonoBehaviour
         // this two lines set the default remote server even in debug mode
         PlayerPrefs.SetString("server",remoteServer);
         PlayerPrefs.Save();
+        if (Application.platform != RuntimePlatform.Android) return;
 
 
         #region IMAdTracker Android Only

@@ -22,6 +22,15 @@ public class LoginTests : ScreenTest {
 		Assert.Equal("3331234567", PlayerPrefs.GetString("telephone"));
 		Assert.Equal("MenuHomeiPad", Application.loadedLevelName);
 		Assert.True(SpinWait.SpinUntil(() => Server.users.Find(user => user.username == "marco").udid == "device-42", 5000));
+		// signs in the password, a hyphen in the email, and no message manager in the scene
+		Server.users.Add(new GameServer.User { id = "9", username = "anna", password = "pass&word 9", email = "anna-maria@example.com", telephone = string.Empty });
+		Open("login");
+		Object.Destroy(GameObject.Find("MESSAGE_MANAGER"));
+		PlayerPrefs.SetString("udid", "device-43");
+		LogIn("anna", "pass&word 9");
+		Assert.Equal("anna-maria@example.com", PlayerPrefs.GetString("email"));
+		Assert.Equal("MenuHomeiPad", Application.loadedLevelName);
+		Assert.True(SpinWait.SpinUntil(() => Server.users.Find(user => user.username == "anna").udid == "device-43", 5000));
 	}
 
 	[Fact]

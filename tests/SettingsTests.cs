@@ -66,6 +66,9 @@ public class SettingsTests : ScreenTest {
 	public void RegistrationFormTurnsThePortraitWayAndItsButtonLoadsLevelOne() {
 		Open("form");
 		Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+		Type("REGISTRATION_FORM", "Anna");
+		EngineHost.Frame();
+		Assert.Contains("\"nomeAnna\"", Drawn("REGISTRATION_FORM"));
 		Tap("REGISTRATION_FORM", 5);
 		Assert.Equal("1", Application.loadedLevelName);
 	}
