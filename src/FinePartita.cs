@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Text;
+using System.Globalization;
 
 public class FinePartita : MonoBehaviour {
 	public Texture2D pallinoTextureYellow;
@@ -68,7 +69,7 @@ public class FinePartita : MonoBehaviour {
 		int minute=Mathf.FloorToInt(time/60f);
 		int second=Mathf.FloorToInt(time-minute*60f);
 		float milliseconds=time-Mathf.Floor(time);
-		milliseconds=Mathf.Floor(milliseconds*1000);
+		milliseconds=Mathf.Floor(milliseconds*1000+0.5f);
 
 		string minutestring="00"+minute.ToString();
 		minutestring=minutestring.Substring(minutestring.Length-2);
@@ -184,7 +185,7 @@ public class FinePartita : MonoBehaviour {
 			else
 				avatarP1.texture=(Texture2D)Resources.Load("a"+dictionary[ElencoSfide.FIELD_ICON]);
 			
-			avatar=avatarmanager.LoadTexturefromFile("avatar_"+PlayerPrefs.GetString("username")+".png",avatarP1.texture.width);
+			avatar=avatarmanager.LoadTexturefromFile("avatar_"+PlayerPrefs.GetString("username")+".png",avatarP2.texture.width);
 			if(avatar!=null)
 			{
 				avatarP2.texture=avatar;
@@ -211,13 +212,13 @@ public class FinePartita : MonoBehaviour {
 		//Imposta i dati di tutte le manches, sia del Giocatore 1 sia del Giocator 2
 		
 		
-		recordsP1[0].text=float.Parse(dictionary[ElencoSfide.FIELD_U1_T0])<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U1_T0])):"TIMEOUT";
-		recordsP1[1].text=float.Parse(dictionary[ElencoSfide.FIELD_U1_T1])<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U1_T1])):"TIMEOUT";
-		recordsP1[2].text=float.Parse(dictionary[ElencoSfide.FIELD_U1_T2])<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U1_T2])):"TIMEOUT";
+		recordsP1[0].text=float.Parse(dictionary[ElencoSfide.FIELD_U1_T0],CultureInfo.InvariantCulture)<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U1_T0],CultureInfo.InvariantCulture)):"TIMEOUT";
+		recordsP1[1].text=float.Parse(dictionary[ElencoSfide.FIELD_U1_T1],CultureInfo.InvariantCulture)<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U1_T1],CultureInfo.InvariantCulture)):"TIMEOUT";
+		recordsP1[2].text=float.Parse(dictionary[ElencoSfide.FIELD_U1_T2],CultureInfo.InvariantCulture)<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U1_T2],CultureInfo.InvariantCulture)):"TIMEOUT";
 		
-		recordsP2[0].text=float.Parse(dictionary[ElencoSfide.FIELD_U2_T0])<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U2_T0])):"TIMEOUT";
-		recordsP2[1].text=float.Parse(dictionary[ElencoSfide.FIELD_U2_T1])<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U2_T1])):"TIMEOUT";
-		recordsP2[2].text=float.Parse(dictionary[ElencoSfide.FIELD_U2_T2])<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U2_T2])):"TIMEOUT";
+		recordsP2[0].text=float.Parse(dictionary[ElencoSfide.FIELD_U2_T0],CultureInfo.InvariantCulture)<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U2_T0],CultureInfo.InvariantCulture)):"TIMEOUT";
+		recordsP2[1].text=float.Parse(dictionary[ElencoSfide.FIELD_U2_T1],CultureInfo.InvariantCulture)<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U2_T1],CultureInfo.InvariantCulture)):"TIMEOUT";
+		recordsP2[2].text=float.Parse(dictionary[ElencoSfide.FIELD_U2_T2],CultureInfo.InvariantCulture)<120f ? FormatTime(float.Parse(dictionary[ElencoSfide.FIELD_U2_T2],CultureInfo.InvariantCulture)):"TIMEOUT";
 		
 		bool firstPallini=false,secondPallini=false,thirdPallini=false;
 		int winnerSummary=0,losersummary=0,played=0;
@@ -231,8 +232,8 @@ public class FinePartita : MonoBehaviour {
 		trackverse=-1;
 		tracksky=-1;
 		
-		float t0u1=float.Parse(dictionary[ElencoSfide.FIELD_U1_T0]);
-		float t0u2=float.Parse(dictionary[ElencoSfide.FIELD_U2_T0]);
+		float t0u1=float.Parse(dictionary[ElencoSfide.FIELD_U1_T0],CultureInfo.InvariantCulture);
+		float t0u2=float.Parse(dictionary[ElencoSfide.FIELD_U2_T0],CultureInfo.InvariantCulture);
 		
 		if((t0u1!=0f && t0u2==0f) || (t0u1==0f && t0u2!=0f))
 		{
@@ -285,8 +286,8 @@ public class FinePartita : MonoBehaviour {
 		}
 		
 		
-		float t1u1=float.Parse(dictionary[ElencoSfide.FIELD_U1_T1]);
-		float t1u2=float.Parse(dictionary[ElencoSfide.FIELD_U2_T1]);
+		float t1u1=float.Parse(dictionary[ElencoSfide.FIELD_U1_T1],CultureInfo.InvariantCulture);
+		float t1u2=float.Parse(dictionary[ElencoSfide.FIELD_U2_T1],CultureInfo.InvariantCulture);
 		
 		Debug.Log ("ROUND 2: "+t1u1+" VS "+t1u2);
 		
@@ -362,8 +363,8 @@ public class FinePartita : MonoBehaviour {
 		}
 		
 		
-		float t2u1=float.Parse(dictionary[ElencoSfide.FIELD_U1_T2]);
-		float t2u2=float.Parse(dictionary[ElencoSfide.FIELD_U2_T2]);
+		float t2u1=float.Parse(dictionary[ElencoSfide.FIELD_U1_T2],CultureInfo.InvariantCulture);
+		float t2u2=float.Parse(dictionary[ElencoSfide.FIELD_U2_T2],CultureInfo.InvariantCulture);
 		
 		if((t2u1!=0f && t2u2==0f) || (t2u1==0f && t2u2!=0f))
 		{
@@ -575,7 +576,7 @@ public class FinePartita : MonoBehaviour {
 		challenge=PlayerPrefs.GetString("challenge",string.Empty).Split(';');
 		Debug.Log ("CHALLENGE DETAILS: "+PlayerPrefs.GetString("challenge",string.Empty));
 		
-		if(challenge.Length > 20)
+		if(challenge.Length > 25)
 		{
 			
 			int challengeNumIndex=0;
@@ -629,9 +630,9 @@ public class FinePartita : MonoBehaviour {
 	
 	
 	
-	void OnApplicationFocus(bool paused)
+	void OnApplicationFocus(bool focus)
 	{
-		if(!paused)
+		if(focus)
 		{
 			if(GameObject.Find("MESSAGE_MANAGER")!=null && GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>()!=null)
 			{
@@ -649,8 +650,8 @@ public class FinePartita : MonoBehaviour {
 		if(server==string.Empty)
 			server=PlayerPrefs.GetString("server",debugserver);
 		
-		url=(debug ? debugserver : server)+path+methodnexttrack+PlayerPrefs.GetString("username","1");
-		url+="&p="+PlayerPrefs.GetString("password","nopass");
+		url=(debug ? debugserver : server)+path+methodnexttrack+WWW.EscapeURL(PlayerPrefs.GetString("username","1"));
+		url+="&p="+WWW.EscapeURL(PlayerPrefs.GetString("password","nopass"));
 		url+="&mid="+matchSession;
 		
 		if( string.IsNullOrEmpty(url))
@@ -718,8 +719,8 @@ public class FinePartita : MonoBehaviour {
 			server=PlayerPrefs.GetString("server",debugserver);
 		
 		//Il metodo è challengelist perché prevede la possibilità che sia presente più di un challenge tra due utenti
-		url=(debug ? debugserver : server)+path+method+PlayerPrefs.GetString("username","1");
-		url+="&p="+PlayerPrefs.GetString("password","nopass");
+		url=(debug ? debugserver : server)+path+method+WWW.EscapeURL(PlayerPrefs.GetString("username","1"));
+		url+="&p="+WWW.EscapeURL(PlayerPrefs.GetString("password","nopass"));
 		
 		if(!string.IsNullOrEmpty(PlayerPrefs.GetString("session",string.Empty)))
 		{
@@ -751,7 +752,7 @@ public class FinePartita : MonoBehaviour {
 				int x=0;
 				//Controllo su Dimensione array challenge
 				
-				if(details.Length>=20)
+				if(details.Length>=26)
 				{
 					Dictionary<string, string> newDictionary=new Dictionary<string, string>();
 					newDictionary.Add(ElencoSfide.FIELD_FRIEND_IS_U1,details[x++]);
@@ -803,7 +804,8 @@ public class FinePartita : MonoBehaviour {
 			}
 			
 			
-			StartCoroutine(CalculateStatusFromMenu());		
+			if(dictionary!=null)
+				StartCoroutine(CalculateStatusFromMenu());		
 		}
 		else
 		{

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -45,7 +46,17 @@ public class MatchTests : ScreenTest {
 		Open("match", "marco", "password1");
 		EngineHost.Focus(false);
 		Wait();
+		Assert.Contains("\"\"", Drawn("USERNAME_P2"));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("it-IT");
+		try {
+			EngineHost.Focus(true);
+			Wait();
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Contains("\"luca\"", Drawn("USERNAME_P2"));
+		Assert.Contains("\"00:52:300\"", Drawn("RECORD_P1_0"));
 		Assert.Contains("pallino_giallo", Drawn("PALLINO_P1_0"));
 		Assert.Null(Drawn("WAITING"));
 		Tap("PLAY");
@@ -54,6 +65,25 @@ public class MatchTests : ScreenTest {
 		Assert.Equal(1, PlayerPrefs.GetInt("lastTrackVerse"));
 		Assert.Null(GameObject.Find("MENU_MANAGER"));
 		Assert.Equal("GameScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FocusSendsTheWholePasswordAndABadOneShowsNoMatch() {
+		GameServer.User luca = Server.users.Find(user => user.username == "luca");
+		luca.password = "pass&word 2";
+		try {
+			Open("match", "luca", "pass&word 2");
+			EngineHost.Focus(true);
+			Wait();
+			Assert.Contains("\"marco\"", Drawn("USERNAME_P1"));
+			Open("match", "luca", "wrongpass");
+			Assert.DoesNotContain("Exception", Printed(() => {
+				EngineHost.Focus(true);
+				Wait();
+			}));
+		} finally {
+			luca.password = "password2";
+		}
 	}
 
 	[Fact]
