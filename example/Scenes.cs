@@ -172,7 +172,7 @@ public static class Scenes {
 		AudioSlider music = Add<AudioSlider>("MUSIC");
 		music.valueName = "music";
 		music.dims = new Rect(312, 100, 400, 40);
-		music.textureDims = new Rect(312, 150, 4, 20);
+		music.textureDims = new Rect(312, 150, 400, 20);
 		music.texture = Art("barra_volume", 400, 20);
 		music.skin = new GUISkin();
 		AvatarIcon avatar = Avatar("AVATAR", 100, 96);

@@ -47,7 +47,7 @@ public class AudioSlider : MonoBehaviour {
 		GUI.BeginGroup(localRect);
 		
 		//Draw bar texture and slider
-		GUI.DrawTexture(new Rect(textureDims.x, textureDims.y, textureDims.width*hSliderValue, textureDims.height), texture);
+		GUI.DrawTexture(new Rect(textureDims.x, textureDims.y, textureDims.width*hSliderValue/100f, textureDims.height), texture);
 		
 		if(hSliderValue!=-1f && prevValue!=-1f) {
 			hSliderValue = GUI.HorizontalSlider(dims, hSliderValue, 0f, 100f);

@@ -30,8 +30,8 @@ public class AvatarIcon : MonoBehaviour {
 		
 		GUI.BeginGroup(localRect);
 		
-		if(autoProportion && texture!=null) {
-			if(!forceScale) {
+		if(texture!=null) {
+			if(autoProportion && !forceScale) {
 				position.height = position.width*1/(texture.width*1f/texture.height*1f);
 			}
 			

@@ -100,6 +100,8 @@ public class BottomButtonsIPad : MonoBehaviour {
 		//--------------
 		else if(GUI.Button(btSe, "", skin)) {
 			if(Application.loadedLevelName.ToLower().Contains("settings")) {
+				GUI.EndGroup();
+				GUI.skin = null;
 				return;
 			}
 			if(audio) {

@@ -50,7 +50,7 @@ public class ClassificaSearchFriend : MonoBehaviour {
 			
 			if(firstStart) {
 				firstStart = false;
-				searchText = string.Empty;
+				searchText = searchText.StartsWith("Cerca un tuo amico nella classifica.") ? searchText.Substring("Cerca un tuo amico nella classifica.".Length) : string.Empty;
 			}
 		
 			if(searchText != prevString && searchText.Length > 0) {

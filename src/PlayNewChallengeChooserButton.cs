@@ -39,7 +39,8 @@ public class PlayNewChallengeChooserButton : MonoBehaviour
 		GUI.depth = depth;
 		
 		GUI.BeginGroup(Screen.width == 1280 && Screen.height == 800 && StatusBarShift ? new Rect(0,(ShiftToTop ? 12 : 24), Screen.width, Screen.height ) : new Rect(0,0,Screen.width, Screen.height));
-		if ( toggle = GUI.Toggle(position, toggle, string.Empty, style))
+		bool wasOn = toggle;
+		if ( (toggle = GUI.Toggle(position, toggle, string.Empty, style)) && !wasOn)
 		{
 			if ((sceneToLoad != null) && (progress == 0) )
 			{

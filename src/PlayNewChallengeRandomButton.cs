@@ -18,7 +18,8 @@ public class PlayNewChallengeRandomButton : MonoBehaviour
 	void OnGUI()
 	{
 		GUI.BeginGroup(Screen.width == 1280 && Screen.height == 800 && StatusBarShift ? new Rect(0,(ShiftToTop ? 12 : 24), Screen.width, Screen.height ) : new Rect(0,0,Screen.width, Screen.height));
-		 if (toggle = GUI.Toggle(position, toggle, string.Empty, style))
+		bool wasOn = toggle;
+		 if ((toggle = GUI.Toggle(position, toggle, string.Empty, style)) && !wasOn)
 		{
 			if (audio)
 				audio.Play();

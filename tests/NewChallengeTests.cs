@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,20 @@ public class NewChallengeTests : ScreenTest {
 		Tap("RANDOM");
 		Wait();
 		Assert.Equal("Nessun avversario trovato.", Message());
+	}
+
+	[Fact]
+	public void EachButtonPlaysItsSoundOncePerTap() {
+		Open("newchallenge", "marco", "password1");
+		foreach (string name in new[] { "CHOOSER_FACEBOOK", "FIND", "RANDOM" }) {
+			GameObject.Find(name).AddComponent<AudioSource>();
+			string printed = Printed(() => {
+				Tap(name);
+				EngineHost.Frame();
+				EngineHost.Frame();
+			});
+			Assert.Single(Regex.Matches(printed, "audio played"));
+		}
 	}
 
 	[Fact]

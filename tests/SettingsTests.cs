@@ -36,21 +36,24 @@ public class SettingsTests : ScreenTest {
 		Tap("MUSIC", 1);
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("music"));
 		Assert.Equal(0.5f, GameObject.Find("MENU_MANAGER").audio.volume);
+		EngineHost.Frame();
+		Assert.Contains("(312, 150, 200, 20)", Drawn("MUSIC"));
 	}
 
 	[Fact]
 	public void AvatarIconTakesItsHeightFromTheTexture() {
 		Open("settings");
 		Assert.Contains("(100, 90, 128, 96)", Drawn("AVATAR"));
+		GameObject.Find("AVATAR").GetComponent<AvatarIcon>().autoProportion = false;
+		EngineHost.Frame();
+		Assert.NotNull(Drawn("AVATAR"));
 	}
 
 	[Fact]
 	public void ChartScrollsToTheTypedFriend() {
 		Open("chart", "marco", "password1");
 		Assert.Contains("\"giulia 150\"", Drawn("CHART"));
-		Type("SEARCH", "x");
-		EngineHost.Type("LU");
-		EngineHost.Frame();
+		Type("SEARCH", "LU");
 		EngineHost.Frame();
 		Assert.Contains("\"luca 95\"", Drawn("CHART"));
 	}
