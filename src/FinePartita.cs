@@ -78,9 +78,7 @@ public class FinePartita : MonoBehaviour {
 		string millisecondstring="000"+milliseconds.ToString();
 		millisecondstring=millisecondstring.Substring(millisecondstring.Length-3);
 
-		string ret=minutestring+":"+secondstring+":"+millisecondstring;
-		
-		return ret;
+		return minutestring+":"+secondstring+":"+millisecondstring;
 	}
 	
 	private IEnumerator CalculateStatusFromMenu()
@@ -223,14 +221,9 @@ public class FinePartita : MonoBehaviour {
 		bool firstPallini=false,secondPallini=false,thirdPallini=false;
 		int winnerSummary=0,losersummary=0,played=0;
 		
-		int track=0;
-		int trackverse=0;
-		int tracksky=0;
-		
-		
-		track=-1;
-		trackverse=-1;
-		tracksky=-1;
+		int track=-1;
+		int trackverse=-1;
+		int tracksky=-1;
 		
 		float t0u1=float.Parse(dictionary[ElencoSfide.FIELD_U1_T0],CultureInfo.InvariantCulture);
 		float t0u2=float.Parse(dictionary[ElencoSfide.FIELD_U2_T0],CultureInfo.InvariantCulture);
@@ -672,14 +665,9 @@ public class FinePartita : MonoBehaviour {
 				yield break;
 			
 			string[] nextTrackInformationsArray=nextTrackInformations.Split(';');
-			int lastTrack=0;
-			int lastTrackVerse=0;
-			int lastTrackSky=0;
-			
-			
-			lastTrack=int.Parse(nextTrackInformationsArray[0]);
-			lastTrackVerse=int.Parse(nextTrackInformationsArray[1]);
-			lastTrackSky=int.Parse(nextTrackInformationsArray[2]);
+			int lastTrack=int.Parse(nextTrackInformationsArray[0]);
+			int lastTrackVerse=int.Parse(nextTrackInformationsArray[1]);
+			int lastTrackSky=int.Parse(nextTrackInformationsArray[2]);
 			
 			PlayerPrefs.SetInt("lastTrack",lastTrack);
 			PlayerPrefs.SetInt("lastTrackVerse",lastTrackVerse);
