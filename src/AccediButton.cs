@@ -49,12 +49,12 @@ public class AccediButton : MonoBehaviour {
 		GUI.BeginGroup(localRect);
 		
 		if(autoProportion && style.normal.background!=null) {
-			position.height = position.width*1/(style.normal.background.width*1f/style.normal.background.height*1f);
+			position.height = position.width/(style.normal.background.width*1f/style.normal.background.height);
 		} else if(autoProportion && style.hover.background!=null) {
-			position.height = position.width*1/(style.hover.background.width*1f/style.hover.background.height*1f);
+			position.height = position.width/(style.hover.background.width*1f/style.hover.background.height);
 		}
 		else if(autoProportion && style.active.background!=null) {
-			position.height = position.width*1/(style.active.background.width*1f/style.active.background.height*1f);
+			position.height = position.width/(style.active.background.width*1f/style.active.background.height);
 		}
 		
 		GUI.depth = depth;

@@ -32,7 +32,7 @@ public class AvatarIcon : MonoBehaviour {
 		
 		if(texture!=null) {
 			if(autoProportion && !forceScale) {
-				position.height = position.width*1/(texture.width*1f/texture.height*1f);
+				position.height = position.width/(texture.width*1f/texture.height);
 			}
 			
 			GUI.depth = depth;

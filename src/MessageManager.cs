@@ -52,8 +52,8 @@ public class MessageManager : MonoBehaviour
 		
 		DontDestroyOnLoad(gameObject);
 		
-		boxRatio = normalStyle.normal.background.width*1f/normalStyle.normal.background.height*1f;
-		cupRatio = cup.width * 1f / cup.height * 1f;
+		boxRatio = normalStyle.normal.background.width*1f/normalStyle.normal.background.height;
+		cupRatio = cup.width * 1f / cup.height;
 		
 		if (PlayerPrefs.GetString("device").ToLower().Contains("s4"))
 		{

@@ -27,7 +27,7 @@ public class PlayMatchButton : MonoBehaviour
 		GUI.BeginGroup(Screen.width == 1280 && Screen.height == 800 && StatusBarShift ? new Rect(0,(ShiftToTop ? 12 : 24), Screen.width, Screen.height ) : new Rect(0,0,Screen.width, Screen.height));
 		
 		if (autoProportion && style.normal.background != null)
-			position.height = position.width * 1f/((style.normal.background.width*1f)/(style.normal.background.height*1f));
+			position.height = position.width/(style.normal.background.width*1f/style.normal.background.height);
 		
 		GUI.depth = depth;
 		if (GUI.Button(position, string.Empty, style))
