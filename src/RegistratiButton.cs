@@ -147,38 +147,38 @@ public class RegistratiButton : MonoBehaviour {
 		
 		if (www.text.Contains("-"))
 		{
-			string erroMessage = string.Empty;
+			string errorMessage = string.Empty;
 			if (www.text.Contains("-6"))
 			{
-                erroMessage = "Nome utente non disponibile.";
+                errorMessage = "Nome utente non disponibile.";
 			}
 			else if (www.text.Contains("-7"))
 			{
-                erroMessage = "Indirizzo email non disponibile. Se hai smarrito la password utilizza il tasto 'password smarrita' nell'area di login.";
+                errorMessage = "Indirizzo email non disponibile. Se hai smarrito la password utilizza il tasto 'password smarrita' nell'area di login.";
 			}
             else if (www.text.Contains("-1"))
             {
-                erroMessage = "Email non valida";
+                errorMessage = "Email non valida";
             }
             else if (www.text.Contains("-2"))
             {
-                erroMessage = "Nome non valido";
+                errorMessage = "Nome non valido";
             }
             else if (www.text.Contains("-3"))
             {
-                erroMessage = "Username non valido";
+                errorMessage = "Username non valido";
             }
             else if (www.text.Contains("-4"))
             {
-                erroMessage = "Cognome non valido";
+                errorMessage = "Cognome non valido";
             }
             else if (www.text.Contains("-5"))
             {
-                erroMessage = "Password non valida";
+                errorMessage = "Password non valida";
             }
 			
             if (GameObject.Find("MESSAGE_MANAGER") != null && GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>() != null) {
-                GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>().ShowError(erroMessage);
+                GameObject.Find("MESSAGE_MANAGER").GetComponent<MessageManager>().ShowError(errorMessage);
             }
 
             PlayerPrefs.DeleteKey("username");
