@@ -26,18 +26,17 @@ public class ServerInitializations : MonoBehaviour
 
         #region IMAdTracker Android Only
         #region declare class
-        AndroidJavaObject activityContext = null;
         AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        activityContext = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject activityContext = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         Debug.Log("UNITY currentActivity:" + activityContext);
 
         AndroidJavaClass IMAdTrackerClass = new AndroidJavaClass("com.inmobi.adtracker.androidsdk.IMAdTracker");
-        AndroidJavaObject getTrackerInstance = IMAdTrackerClass.CallStatic<AndroidJavaObject>("getInstance");
+        AndroidJavaObject trackerInstance = IMAdTrackerClass.CallStatic<AndroidJavaObject>("getInstance");
         #endregion
 
         #region init
-        getTrackerInstance.Call("init", activityContext, "YOUR_INMOBI_ACCOUNT_ID");
-        getTrackerInstance.Call("reportAppDownloadGoal");
+        trackerInstance.Call("init", activityContext, "YOUR_INMOBI_ACCOUNT_ID");
+        trackerInstance.Call("reportAppDownloadGoal");
         Debug.Log("UNITY IMAdTracker itialized");
         #endregion
         #endregion
